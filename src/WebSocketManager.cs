@@ -1,0 +1,13 @@
+namespace AvatarHop
+{
+    /// <summary>
+    /// Holds no state and does nothing yet.
+    /// </summary>
+    public class WebSocketManager
+    {
+
+        public WebSocketManager()
+        {
+        }
+    }
+}
