@@ -30,6 +30,8 @@ namespace AvatarHop
 
             // Only a preference. The device may still be created without multisampling.
             graphics.PreferMultiSampling = true;
+            // MonoGame asks for 32 samples, which few devices offer; 4 is offered by every OpenGL 3 device.
+            graphics.PreparingDeviceSettings += (s, e) => e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = 4;
 
             graphics.PreferredBackBufferHeight = 720;
             graphics.PreferredBackBufferWidth = 1280;
@@ -93,7 +95,7 @@ namespace AvatarHop
             screenManager.gdm = graphics;
 
             //Initialize AudioManager
-            AudioManager.Initialize(this, new DirectoryInfo(Content.RootDirectory + @"\audio\wav"));
+            AudioManager.Initialize(this, new DirectoryInfo(Path.Combine(Content.RootDirectory, "audio", "wav")));
         }
 
         #endregion

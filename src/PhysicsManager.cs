@@ -68,7 +68,7 @@ namespace AvatarHop
             Vector2 position = new Vector2(36 + Dimensions.X +
                         RandomMath.Next((int)Math.Floor(Dimensions.Width - (Dimensions.X + radius))),
                         36 + Dimensions.Y +
-                        RandomMath.Next((int)Math.Floor(Dimensions.Height - (Dimensions.Y + 72)))
+                        RandomMath.Next((int)Math.Floor((double)(Dimensions.Height - (Dimensions.Y + 72))))
                         );
 
             return position;
@@ -164,10 +164,9 @@ namespace AvatarHop
 
                 case WallLocation.BOTTOM:
                     position.Y = Dimensions.Y + Dimensions.Height - gameObject.Radius;
-                    // Unlike the other walls, this range adds the radius, so the centre can land
-                    // past the right edge by up to twice the radius.
+                    // The same range as the top wall.
                     position.X = gameObject.Radius + Dimensions.X +
-                        RandomMath.Next((int)Math.Floor(Dimensions.Width + gameObject.Radius));
+                        RandomMath.Next((int)Math.Floor(Dimensions.Width - gameObject.Radius));
 
                     gameObject.Rotation = 0;
                     break;
@@ -245,7 +244,7 @@ namespace AvatarHop
                     case WallLocation.BOTTOM:
                         position.Y = Dimensions.Y + Dimensions.Height - gameObject.Radius;
                         position.X = gameObject.Radius + Dimensions.X +
-                            RandomMath.Next((int)Math.Floor(Dimensions.Width + gameObject.Radius));
+                            RandomMath.Next((int)Math.Floor(Dimensions.Width - gameObject.Radius));
 
                         gameObject.Rotation = 0;
                         break;

@@ -276,7 +276,7 @@ namespace AvatarHop
                 // Worked out before the writes so both files get the same total; TOTAL_SCORE
                 // itself is updated only after the saves are queued.
                 int total = TOTAL_SCORE + addToTotal;
-                if (gameMode != GameModes.TIME_ATTACK)
+                if (gameMode != GameModes.TimeAttack)
                 {
                     SaveDevice.SaveAsync(containerName, fileName_game, delegate(Stream stream)
                     {
