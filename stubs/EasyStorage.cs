@@ -23,7 +23,6 @@ namespace EasyStorage
 
     public enum SaveDeviceEventResponse
     {
-        Nothing,
         Force
     }
 

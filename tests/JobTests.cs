@@ -151,6 +151,7 @@ namespace AvatarHop.Tests
             SetField(round, "timeAttackTimer", 0.05f);
             Step(5);
             Assert.Contains("Final Score was: 300", Field<string>(round, "winningMessage"));
+            Assert.False(hopper.Active);
             Assert.Equal("300\n" + SaveManager.TIME_ATTACK_DAILY_HIGH_SCORE + "\n", Saved("Hop_Game_Time_Attack"));
             Press(Keys.Escape);
             Screen<MainMenuScreen>();
