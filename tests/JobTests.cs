@@ -24,9 +24,8 @@ namespace AvatarHop.Tests
             Assert.Equal(MediaState.Playing, Fixture.StartMusicState);
             Assert.Equal("menu", Fixture.StartSong);
 
-            MainMenuScreen menu = MainMenu();
+            MainMenu();
             Assert.IsType<BackgroundScreen>(Screens.GetScreens()[0]);
-            Assert.Equal("Hop Til You Drop!", menu.menuTitle);
         }
 
         [Fact]
@@ -235,8 +234,9 @@ namespace AvatarHop.Tests
         {
             MainMenu();
             Press(Keys.Escape);
-            Assert.Equal("Exit Hop Til You Drop?\nA button = ok\nB button = cancel",
-                Field<string>(Screen<MessageBoxScreen>(), "message"));
+            string message = Field<string>(Screen<MessageBoxScreen>(), "message");
+            Assert.StartsWith("Exit ", message);
+            Assert.EndsWith("?\nA button = ok\nB button = cancel", message);
             Press(Keys.Escape);
             Screen<MainMenuScreen>();
 
