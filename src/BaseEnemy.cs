@@ -84,7 +84,10 @@ namespace AvatarHop
 
             // play the warning sound, again if it is no longer playing
             if (warningSoundEffect != null && warningSoundEffect.State != SoundState.Playing)
+            {
+                warningSoundEffect.Dispose();
                 AudioManager.PlaySoundEffect("warning", false, out warningSoundEffect);
+            }
             if (warningSoundEffect == null)
                 AudioManager.PlaySoundEffect("warning", false, out warningSoundEffect);
         }

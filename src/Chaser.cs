@@ -199,7 +199,7 @@ namespace AvatarHop
                     {
                         // The turn per frame is capped at 6 radians per second; at 1/60 s that is
                         // 0.1 radian.
-                        Rotation += Math.Min(dot, p * elapsedTime * 6);
+                        Rotation += p * Math.Min(dot, elapsedTime * 6);
                     }
 
                     // Velocity always has magnitude SPEED, 250 pixels per second, regardless of

@@ -76,8 +76,7 @@ namespace AvatarHop
         /// </summary>
         public static void Reset()
         {
-            // currentTime is not cleared here, so a partial level timer carries into the next
-            // round.
+            enemyManager.currentTime = 0;
             enemyManager.level = 1;
             enemyManager.startSpawning = false;
             enemyManager.startTimer = 5f;
@@ -295,9 +294,7 @@ namespace AvatarHop
                     y = PhysicsManager.Dimensions.Y + 24;
                     for (int r = 0; r < rows; r++)
                     {
-                        // X starts at 24 without adding Dimensions.X, unlike the Y offsets used
-                        // for the left and right walls.
-                        x = (r * numSpikes) + 24;
+                        x = PhysicsManager.Dimensions.X + (r * numSpikes) + 24;
                         Spike spike = new Spike(wallSpawnLocation, new Vector2(x, y));
                         // The rotation points each spike along the wall toward the field's
                         // interior; Initialize is called after the rotation is set.
@@ -312,7 +309,7 @@ namespace AvatarHop
                     y = PhysicsManager.Dimensions.Y + PhysicsManager.Dimensions.Height - 24;
                     for (int r = 0; r < rows; r++)
                     {
-                        x = (r * numSpikes) + 24;
+                        x = PhysicsManager.Dimensions.X + (r * numSpikes) + 24;
                         Spike spike = new Spike(wallSpawnLocation, new Vector2(x, y));
                         spike.Rotation = 0;
                         spike.Initialize();

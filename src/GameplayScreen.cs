@@ -251,8 +251,10 @@ namespace AvatarHop
                 }
             }
 
-            // Session time uses the scaled time, so slowdown seconds count as a quarter.
-            sessionTime += elapsedTime;
+            // Session time uses the scaled time, so slowdown seconds count as a quarter, and stops
+            // while another screen, such as the pause menu, has focus.
+            if (IsActive)
+                sessionTime += elapsedTime;
 
             if (coveredByOtherScreen)
                 pauseAlpha = Math.Min(pauseAlpha + 1f / 32, 1);

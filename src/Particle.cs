@@ -187,7 +187,7 @@ namespace AvatarHop
                 {
                     // add to the current angle, with the appropriate sign, clamping the 
                     // turn angle to be no more than the magnitude of turnAngle
-                    Rotation += Math.Min(turnAngle, turnSign * elapsedTime * 6);
+                    Rotation += turnSign * Math.Min(turnAngle, elapsedTime * 6);
                 }
 
                 // finally calculate velocity and determine movement vector

@@ -155,7 +155,7 @@ namespace AvatarHop
                 case WallLocation.TOP:
                     position.Y = Dimensions.Y + gameObject.Radius;
                     position.X = gameObject.Radius + Dimensions.X +
-                        RandomMath.Next((int)Math.Floor(Dimensions.Width - gameObject.Radius));
+                        RandomMath.Next((int)Math.Floor(Dimensions.Width - gameObject.Radius * 2));
 
                     // Rotation faces the object inward from its wall: Pi from the top, 0 from the
                     // bottom, and plus or minus a quarter turn from the sides.
@@ -166,7 +166,7 @@ namespace AvatarHop
                     position.Y = Dimensions.Y + Dimensions.Height - gameObject.Radius;
                     // The same range as the top wall.
                     position.X = gameObject.Radius + Dimensions.X +
-                        RandomMath.Next((int)Math.Floor(Dimensions.Width - gameObject.Radius));
+                        RandomMath.Next((int)Math.Floor(Dimensions.Width - gameObject.Radius * 2));
 
                     gameObject.Rotation = 0;
                     break;
@@ -236,7 +236,7 @@ namespace AvatarHop
                     case WallLocation.TOP:
                         position.Y = Dimensions.Y + gameObject.Radius;
                         position.X = gameObject.Radius + Dimensions.X +
-                            RandomMath.Next((int)Math.Floor(Dimensions.Width - gameObject.Radius));
+                            RandomMath.Next((int)Math.Floor(Dimensions.Width - gameObject.Radius * 2));
 
                         gameObject.Rotation = MathHelper.Pi;
                         break;
@@ -244,7 +244,7 @@ namespace AvatarHop
                     case WallLocation.BOTTOM:
                         position.Y = Dimensions.Y + Dimensions.Height - gameObject.Radius;
                         position.X = gameObject.Radius + Dimensions.X +
-                            RandomMath.Next((int)Math.Floor(Dimensions.Width - gameObject.Radius));
+                            RandomMath.Next((int)Math.Floor(Dimensions.Width - gameObject.Radius * 2));
 
                         gameObject.Rotation = 0;
                         break;

@@ -342,6 +342,17 @@ namespace AvatarHop
                             writer.WriteLine(DateTime.Now.ToShortDateString());
                         }
                     });
+
+                    // That date also stands for the time attack daily score, so its file is
+                    // rewritten from memory too.
+                    SaveDevice.SaveAsync(containerName, fileName_timeAttack, delegate(Stream stream)
+                    {
+                        using (StreamWriter writer = new StreamWriter(stream))
+                        {
+                            writer.WriteLine(TIME_ATTACK_HIGH_SCORE.ToString());
+                            writer.WriteLine(TIME_ATTACK_DAILY_HIGH_SCORE.ToString());
+                        }
+                    });
                 }
                 else
                 {

@@ -78,6 +78,11 @@ namespace AvatarHop.Tests
             Assert.Equal(0, SaveManager.ONE_PLAYER_DAILY_HIGH_SCORE);
             Assert.Equal(90, SaveManager.TIME_ATTACK_HIGH_SCORE);
             Assert.Equal(0, SaveManager.TIME_ATTACK_DAILY_HIGH_SCORE);
+
+            SaveManager.SaveGame(0, 1, 50, 0, GameModes.Normal);
+            SaveManager.LoadGameSave();
+            Assert.Equal(90, SaveManager.TIME_ATTACK_HIGH_SCORE);
+            Assert.Equal(0, SaveManager.TIME_ATTACK_DAILY_HIGH_SCORE);
         }
 
         [Fact]
@@ -157,12 +162,12 @@ namespace AvatarHop.Tests
         [Fact]
         public void SpawnObjectOnWall_KeepsEveryWallInsideTheArena()
         {
-            for (int i = 0; i < 400; i++)
+            for (int i = 0; i < 2000; i++)
             {
                 Spike spike = new Spike();
                 WallLocation wall = PhysicsManager.SpawnObjectOnWall(spike);
-                Assert.InRange(spike.Position.X, Arena.Left, Arena.Right);
-                Assert.InRange(spike.Position.Y, Arena.Top, Arena.Bottom);
+                Assert.InRange(spike.Position.X, Arena.Left + spike.Radius, Arena.Right - spike.Radius);
+                Assert.InRange(spike.Position.Y, Arena.Top + spike.Radius, Arena.Bottom - spike.Radius);
                 if (wall == WallLocation.BOTTOM)
                     Assert.Equal(0, spike.Rotation);
             }
