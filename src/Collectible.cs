@@ -146,26 +146,26 @@ namespace AvatarHop
         public override bool Touch(GameObject target)
         {
             // Only a Hopper can collect a coin. Any other target is ignored.
-            Hopper bpTarget = target as Hopper;
+            Hopper hopper = target as Hopper;
 
-            if (bpTarget != null)
+            if (hopper != null)
             {
                 // The score is added before Die, and the collecting hopper is passed as the
                 // source.
-                bpTarget.Score += Value;
+                hopper.Score += Value;
 
                 AudioManager.PlaySoundEffect("coin");
                                
 
-                Die(bpTarget, false);
+                Die(hopper, false);
 
                 // Five particles burst from the coin's position.
                 ParticleSystem.CreateParticles(position, 5, true);
 
                 // Every coin adds one to the combo. The shown flag is reset so the new count can
                 // be announced.
-                bpTarget.Combo += 1;
-                bpTarget.ComboMessageShown = false;
+                hopper.Combo += 1;
+                hopper.ComboMessageShown = false;
             }
             else
             {

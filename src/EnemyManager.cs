@@ -256,7 +256,7 @@ namespace AvatarHop
 
         private void CreateSpikeWall()
         {
-            int numSpikes = 60;
+            int spikeSpacing = 60;
 
             WallLocation wallSpawnLocation = WallLocation.TOP;
             
@@ -280,10 +280,10 @@ namespace AvatarHop
             }
             
             // Spawn the wall along the chosen edge.
-            int rows = PhysicsManager.Dimensions.Width / numSpikes;
+            int columns = PhysicsManager.Dimensions.Width / spikeSpacing;
             // The spacing is 60 pixels; with integer division, a 1280-wide field gives 21 spikes
             // along the top or bottom.
-            int columns = PhysicsManager.Dimensions.Height / numSpikes;
+            int rows = PhysicsManager.Dimensions.Height / spikeSpacing;
             int y = 0;
             int x = 0;
             switch (wallSpawnLocation)
@@ -292,9 +292,9 @@ namespace AvatarHop
                     // The offset of 24 matches the enemy radius used elsewhere, keeping each spike
                     // inside the field edge.
                     y = PhysicsManager.Dimensions.Y + 24;
-                    for (int r = 0; r < rows; r++)
+                    for (int c = 0; c < columns; c++)
                     {
-                        x = PhysicsManager.Dimensions.X + (r * numSpikes) + 24;
+                        x = PhysicsManager.Dimensions.X + (c * spikeSpacing) + 24;
                         Spike spike = new Spike(wallSpawnLocation, new Vector2(x, y));
                         // The rotation points each spike along the wall toward the field's
                         // interior; Initialize is called after the rotation is set.
@@ -307,9 +307,9 @@ namespace AvatarHop
 
                 case WallLocation.BOTTOM:
                     y = PhysicsManager.Dimensions.Y + PhysicsManager.Dimensions.Height - 24;
-                    for (int r = 0; r < rows; r++)
+                    for (int c = 0; c < columns; c++)
                     {
-                        x = PhysicsManager.Dimensions.X + (r * numSpikes) + 24;
+                        x = PhysicsManager.Dimensions.X + (c * spikeSpacing) + 24;
                         Spike spike = new Spike(wallSpawnLocation, new Vector2(x, y));
                         spike.Rotation = 0;
                         spike.Initialize();
@@ -320,9 +320,9 @@ namespace AvatarHop
 
                 case WallLocation.LEFT:
                     x = PhysicsManager.Dimensions.X + 24;
-                    for (int c = 0; c < columns; c++)
+                    for (int r = 0; r < rows; r++)
                     {
-                        y = PhysicsManager.Dimensions.Y + (c * numSpikes) + 24;
+                        y = PhysicsManager.Dimensions.Y + (r * spikeSpacing) + 24;
                         Spike spike = new Spike(wallSpawnLocation, new Vector2(x, y));
                         spike.Rotation = MathHelper.PiOver2;
                         spike.Initialize();
@@ -333,9 +333,9 @@ namespace AvatarHop
 
                 case WallLocation.RIGHT:
                     x = PhysicsManager.Dimensions.X + PhysicsManager.Dimensions.Width - 24;
-                    for (int c = 0; c < columns; c++)
+                    for (int r = 0; r < rows; r++)
                     {
-                        y = PhysicsManager.Dimensions.Y + (c * numSpikes) + 24;
+                        y = PhysicsManager.Dimensions.Y + (r * spikeSpacing) + 24;
                         Spike spike = new Spike(wallSpawnLocation, new Vector2(x, y));
                         spike.Rotation = MathHelper.PiOver2 * -1;
                         spike.Initialize();

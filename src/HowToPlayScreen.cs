@@ -70,17 +70,17 @@ namespace AvatarHop
 
             // Vertical gap between rule rows: row n sits n * 50 pixels below the top of the safe
             // area.
-            int rulewidth = 50;
-            rule1Pos = new Vector2(safeArea.X + 32, safeArea.Y + rulewidth);
-            rule2Pos = new Vector2(safeArea.X + 32, safeArea.Y + rulewidth * 2);
-            rule3Pos = new Vector2(safeArea.X + 32, safeArea.Y + rulewidth * 3);
-            rule4Pos = new Vector2(safeArea.X + 32, safeArea.Y + rulewidth * 4);
-            rule5Pos = new Vector2(safeArea.X + 32, safeArea.Y + rulewidth * 5);
-            rule6Pos = new Vector2(safeArea.X + 32, safeArea.Y + rulewidth * 6);
-            rule7Pos = new Vector2(safeArea.X + 32, safeArea.Y + rulewidth * 7);
+            int ruleSpacing = 50;
+            rule1Pos = new Vector2(safeArea.X + 32, safeArea.Y + ruleSpacing);
+            rule2Pos = new Vector2(safeArea.X + 32, safeArea.Y + ruleSpacing * 2);
+            rule3Pos = new Vector2(safeArea.X + 32, safeArea.Y + ruleSpacing * 3);
+            rule4Pos = new Vector2(safeArea.X + 32, safeArea.Y + ruleSpacing * 4);
+            rule5Pos = new Vector2(safeArea.X + 32, safeArea.Y + ruleSpacing * 5);
+            rule6Pos = new Vector2(safeArea.X + 32, safeArea.Y + ruleSpacing * 6);
+            rule7Pos = new Vector2(safeArea.X + 32, safeArea.Y + ruleSpacing * 7);
 
             // Row 9 leaves row 8 empty as a gap above the back prompt.
-            ruleEndPos = new Vector2(safeArea.X + 32, safeArea.Y + rulewidth * 9);
+            ruleEndPos = new Vector2(safeArea.X + 32, safeArea.Y + ruleSpacing * 9);
             playerFont = content.Load<SpriteFont>("small");
 
             // The icons are static textures on each enemy class, so they have to be loaded here

@@ -113,26 +113,24 @@ namespace AvatarHop
                 input.IsNewButtonPress(Buttons.DPadLeft, ControllingPlayer, out index) ||
                 input.IsNewButtonPress(Buttons.LeftThumbstickLeft, ControllingPlayer, out index))
             {
-                // Despite the names, Left lowers the level and Right raises it (see the
-                // subtraction and addition below).
-                increment = true;
+                decrement = true;
             }
 
             if (input.IsNewKeyPress(Keys.Right, ControllingPlayer, out index) ||
                 input.IsNewButtonPress(Buttons.DPadRight, ControllingPlayer, out index) ||
                 input.IsNewButtonPress(Buttons.LeftThumbstickRight, ControllingPlayer, out index))
             {
-                decrement = true;
+                increment = true;
             }
 
 
             //update sfx level
             if (MenuEntries[selectedEntry] == sfxMenuEntry)
             {
-                if (increment)
+                if (decrement)
                     sfxLevel -= 10;
 
-                if (decrement)
+                if (increment)
                     sfxLevel += 10;
 
                 // Values wrap at both ends. From 0, pressing Left gives -10, which jumps to 100.
@@ -174,10 +172,10 @@ namespace AvatarHop
             //update music level
             if (MenuEntries[selectedEntry] == musicMenuEntry)
             {
-                if (increment)
+                if (decrement)
                     musicLevel -= 10;
 
-                if (decrement)
+                if (increment)
                     musicLevel += 10;
 
                 if (musicLevel < 0)

@@ -163,11 +163,11 @@ namespace AvatarHop
 
             normDir.Normalize();
 
-            Vector2 velocity = new Vector2((float)Math.Sin(Rotation), -(float)Math.Cos(Rotation));
-            Vector2 velocityNormal = new Vector2(-velocity.Y, velocity.X);
+            Vector2 forward = new Vector2((float)Math.Sin(Rotation), -(float)Math.Cos(Rotation));
+            Vector2 perpendicular = new Vector2(-forward.Y, forward.X);
 
             // Flips Y so that a screen-space direction, where Y points down, matches the sin and
-            // -cos heading used for velocity above.
+            // -cos heading used for forward above.
             normDir.Y = normDir.Y * -1;
 
             if (normDir.LengthSquared() > 0)
@@ -175,12 +175,12 @@ namespace AvatarHop
                 Vector2 currentDirection = Vector2.Normalize(normDir);
 
                 // angle between current heading, and the direction it wants to go
-                float turnAngle = (float)Math.Acos(Vector2.Dot(currentDirection, velocity));
+                float turnAngle = (float)Math.Acos(Vector2.Dot(currentDirection, forward));
 
                 // figure out whether it should turn clockwise or countercw, by
                 // compaing the argument between the normal, and 
                 // the direction it wants to turn
-                float turnSign = (Vector2.Dot(currentDirection, velocityNormal) > 0) ? 1 : -1;
+                float turnSign = (Vector2.Dot(currentDirection, perpendicular) > 0) ? 1 : -1;
 
                 // be sure we are not constantly at 90 degrees, going either way
                 if (turnAngle > .001)

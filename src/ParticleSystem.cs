@@ -91,8 +91,8 @@ namespace AvatarHop
 
 
                 
-                // Scale is at least 0.3 and at most just under 1.
-                float scaleRandom = (float)Math.Max(.15f * 2, RandomMath.NextDouble());
+                // Life is at least 0.3 and at most just under 1.
+                float life = (float)Math.Max(.15f * 2, RandomMath.NextDouble());
                 // About half the sparks start at once; the rest are delayed by up to 0.5.
                 float delay = (float)Math.Max(0,(RandomMath.NextDouble()-.5));
 
@@ -101,7 +101,7 @@ namespace AvatarHop
                     (byte)RandomMath.Next(0, 255),
                     (byte)RandomMath.Next(0, 255));
 
-                Particle newParticle = new Particle(position, angle, startColor, scaleRandom, delay);
+                Particle newParticle = new Particle(position, angle, startColor, life, delay);
                 newParticle.ExtraSpeed = 100;
                 Collection.Add(newParticle);
 

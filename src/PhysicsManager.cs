@@ -368,22 +368,22 @@ namespace AvatarHop
         /// Moves the given GameObject by the movement vector if there is no collision, otherwise
         /// it returns a vector of zero length.
         /// </summary>
-        /// <param name="GameObject">the given GameObject</param>
+        /// <param name="gameObject">the given GameObject</param>
         /// <param name="movement">how far you want to go, if possible</param>
-        private static Vector2 MoveAndCollide(GameObject GameObject, Vector2 movement)
+        private static Vector2 MoveAndCollide(GameObject gameObject, Vector2 movement)
         {
             if (physicsManager == null)
                 throw new InvalidOperationException("The physics manager has not yet been initialized.");
 
-            if (GameObject == null)
-                throw new ArgumentNullException("GameObject");
+            if (gameObject == null)
+                throw new ArgumentNullException("gameObject");
 
             // Inactive objects are neither blocked nor checked for collisions.
-            if (!GameObject.Active)
+            if (!gameObject.Active)
                 return movement;
 
             // predict the future state
-            Collide(GameObject, movement);
+            Collide(gameObject, movement);
 
             // there is a collision if any of the future collision results are less than a good portion of the collision radius 
             // away from the future position
@@ -398,10 +398,10 @@ namespace AvatarHop
                 {
                     // Both sides must agree, so either object can veto a collision. The object
                     // stops completely for this frame rather than sliding.
-                    if (GameObject.Touch(result.GameObject) && result.GameObject.Touch(GameObject))
+                    if (gameObject.Touch(result.GameObject) && result.GameObject.Touch(gameObject))
                     {
                         // there is a collision
-                        GameObject.CollidedThisFrame = result.GameObject.CollidedThisFrame = true;
+                        gameObject.CollidedThisFrame = result.GameObject.CollidedThisFrame = true;
 
                         return Vector2.Zero;
                     }
@@ -415,7 +415,7 @@ namespace AvatarHop
         /// Rebuilds the shared result list for one object's predicted position; near-miss events
         /// are raised here as a side effect.
         /// </summary>
-        public static void Collide(GameObject GameObject, Vector2 movement)
+        public static void Collide(GameObject gameObject, Vector2 movement)
         {
             if (physicsManager == null)
                 throw new InvalidOperationException("The physics manager has not yet been initialized.");
@@ -424,10 +424,10 @@ namespace AvatarHop
             // it empty and never with a previous object's results.
             physicsManager.collisionResults.Clear();
 
-            if (GameObject == null)
-                throw new ArgumentNullException("GameObject");
+            if (gameObject == null)
+                throw new ArgumentNullException("gameObject");
 
-            if (!GameObject.Active)
+            if (!gameObject.Active)
                 return;
 
             float movementLength = movement.Length();
@@ -435,9 +435,9 @@ namespace AvatarHop
             // loop over all other GameObjects to see if we collide with any
             foreach (GameObject o2 in physicsManager)
             {
-                if (GameObject != o2 && o2.Active)
+                if (gameObject != o2 && o2.Active)
                 {
-                    Vector2 nextPosition = GameObject.Position + movement;
+                    Vector2 nextPosition = gameObject.Position + movement;
 
                     float distance = Vector2.Distance(nextPosition, o2.Position);
 
@@ -445,13 +445,13 @@ namespace AvatarHop
                     // adjusted by half of each radius. Any Missle, Mine or Chaser within it
                     // triggers CloseCall on a Hopper, and this fires on every frame they stay
                     // close, including real hits.
-                    if (distance - o2.Radius / 2 + GameObject.Radius / 2 <= 75)
+                    if (distance - o2.Radius / 2 + gameObject.Radius / 2 <= 75)
                     {
                         Hopper h = o2 as Hopper;
-                        Collectible c = GameObject as Collectible;
-                        Missle m = GameObject as Missle;
-                        Mine mi = GameObject as Mine;
-                        Chaser ch = GameObject as Chaser;
+                        Collectible c = gameObject as Collectible;
+                        Missle m = gameObject as Missle;
+                        Mine mi = gameObject as Mine;
+                        Chaser ch = gameObject as Chaser;
 
                         if (h != null && c == null)
                         {
@@ -465,7 +465,7 @@ namespace AvatarHop
                     // if the distance between our predicted position
                     // is actually within the combined radius of the 
                     // other GameObject, then put the CollisionResult in the list
-                    if (distance <= o2.Radius + GameObject.Radius)
+                    if (distance <= o2.Radius + gameObject.Radius)
                     {
                         physicsManager.collisionResults.Add(new CollisionResult
                         {

@@ -114,13 +114,13 @@ namespace AvatarHop
         /// </summary>
         public Texture2D GetRandomBG()
         {
-            bool notfinished = false;
-            while (!notfinished)
+            bool finished = false;
+            while (!finished)
             {
                 int num = random.Next(backgrounds.Length);
                 if (num != bgIndex)
                 {
-                    notfinished = true;
+                    finished = true;
                     bgIndex = num;
                 }
             }
