@@ -14,7 +14,7 @@ namespace AvatarHop
         /// <summary>
         /// Last known texture.
         /// </summary>
-        public static Texture2D[] primaryTextures = new Texture2D[4];
+        public static Texture2D[] primaryTextures = new Texture2D[animationCount];
 
         /// <summary>
         /// Number of frames in the animation.
@@ -355,9 +355,8 @@ namespace AvatarHop
             if (contentManager == null)
                 throw new ArgumentNullException("contentManager");
 
-            // The loop count of 4 must stay equal to animationCount and to the length of
-            // primaryTextures; the textures are named chaser0 to chaser3.
-            for (int i = 0; i < 4; i++)
+            // The textures are named chaser0 to chaser3.
+            for (int i = 0; i < animationCount; i++)
             {
                 primaryTextures[i] = contentManager.Load<Texture2D>("Textures/chaser" + i);
             }
@@ -370,7 +369,7 @@ namespace AvatarHop
         {
             // Clearing the shared static slots lets the textures be collected; Sprite returns null
             // until LoadContent runs again.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < animationCount; i++)
             {
                 primaryTextures[i] = null;
             }

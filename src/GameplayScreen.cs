@@ -23,7 +23,7 @@ namespace AvatarHop
         // Hm, probably should've made a screen manager that handled the 
         // screen transitioning for a particular player, cuz I'm
         // ending up lodging things here like this deadtimer
-        private float deadTimer = 2f;
+        private float deadTimer = MAX_DEAD_TIMER;
         private const float MAX_DEAD_TIMER = 2f;
         // Controls whether all hoppers are dead and everything should
         // be cleaned up
@@ -97,7 +97,7 @@ namespace AvatarHop
             EnemyManager.Reset();
             MediaPlayer.Stop();
             AudioManager.PlaySoundTrack();
-            deadTimer = 2f;
+            deadTimer = MAX_DEAD_TIMER;
             sessionTime = 0f;
             this.playerAreas = pas;
             this.DontUpdate = false;
@@ -398,8 +398,7 @@ namespace AvatarHop
             string winningPlayer = "";
 
             Random random = new Random();
-            // Next(5) must match the length of CongratMessages.
-            string congrat = CongratMessages[random.Next(5)];
+            string congrat = CongratMessages[random.Next(CongratMessages.Length)];
             string endMessage = string.Format("{0}\nFinal Score was: {1}", congrat, Hoppers[0].Score.ToString());
 
             int highScore = 0;
