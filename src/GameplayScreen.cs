@@ -554,8 +554,7 @@ namespace AvatarHop
             // The power-up message is centered on the full viewport, not the safe area.
             if (this.PowerUpUsedMessageTimer > 0f)
             {
-                Color messageColor = Color.White;                
-                    ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, this.PowerUpUsedMessage, new Vector2((ScreenManager.GraphicsDevice.Viewport.Width / 2) - (this.PowerUpMessageSize.X / 2), (ScreenManager.GraphicsDevice.Viewport.Height / 2) - (this.PowerUpMessageSize.Y / 2)), messageColor);                
+                    ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, this.PowerUpUsedMessage, new Vector2((ScreenManager.GraphicsDevice.Viewport.Width / 2) - (this.PowerUpMessageSize.X / 2), (ScreenManager.GraphicsDevice.Viewport.Height / 2) - (this.PowerUpMessageSize.Y / 2)), Color.White);                
             }
 
             foreach (GameMessage message in messages)
@@ -569,9 +568,9 @@ namespace AvatarHop
                 {
                     // The countdown turns red in the last 10 seconds.
                     if (timeAttackTimer <= 10f)
-                        ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, timeAttackTimer.ToString("F2"), new Vector2((float)(safeArea.Width / 2) - 50, (float)(safeArea.Y + 200)), Color.Red);
+                        ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, timeAttackTimer.ToString("F2"), new Vector2(safeArea.Width / 2 - 50, safeArea.Y + 200), Color.Red);
                     else
-                        ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, timeAttackTimer.ToString("F2"), new Vector2((float)(safeArea.Width / 2) - 50, (float)(safeArea.Y + 200)), Color.Black);
+                        ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, timeAttackTimer.ToString("F2"), new Vector2(safeArea.Width / 2 - 50, safeArea.Y + 200), Color.Black);
                 }
             }
             int index = 0;

@@ -211,9 +211,9 @@ namespace AvatarHop
         protected override void OnCancel(PlayerIndex playerIndex)
         {
             //save off our options
-            float sfxVal = (float)sfxLevel / 100f;
+            float sfxVal = sfxLevel / 100f;
             // Saved as fractions, so 70 becomes 0.7.
-            float musicVal = (float)musicLevel / 100f;
+            float musicVal = musicLevel / 100f;
             SaveManager.SaveOptions(sfxVal, musicVal);
 
             // Levels are saved before the screen closes.

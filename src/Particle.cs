@@ -210,7 +210,7 @@ namespace AvatarHop
                     ParticleColor,
                     Rotation,
                     new Vector2(sprite.Width / 2f, sprite.Height / 2f),
-                    Microsoft.Xna.Framework.MathHelper.Min(RADIUS * 2, RADIUS * 2) / (Microsoft.Xna.Framework.MathHelper.Min(sprite.Width, sprite.Height)),
+                    RADIUS * 2 / MathHelper.Min(sprite.Width, sprite.Height),
                     SpriteEffects.None,
                     0f);
             }

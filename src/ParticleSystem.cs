@@ -18,7 +18,7 @@ namespace AvatarHop
         }
 
         static ParticleSystem particleSystem = new ParticleSystem();
-        public static System.Random RandomMath = new Random();
+        public static Random RandomMath = new Random();
 
         public static BatchRemovalCollection<Particle> Collection
         {

@@ -131,8 +131,6 @@ namespace AvatarHop
             // Passes false for coveredByOtherScreen, so this screen keeps transitioning as if
             // uncovered even while another screen sits on top.
             base.Update(gameTime, otherScreenHasFocus, false);
-
-            float elapsedTime = (float)gameTime.ElapsedGameTime.TotalSeconds;
         }
 
         public override void HandleInput(InputState input)

@@ -217,8 +217,7 @@ namespace AvatarHop
                             THREE_PLAYER_DAILY_HIGH_SCORE = 0;
                             FOUR_PLAYER_HIGH_SCORE = 0;
                             FOUR_PLAYER_DAILY_HIGH_SCORE = 0;
-                            DateTime now = DateTime.Now;
-                            DAILY_HIGH_SCORE_DATE = now.ToShortDateString();
+                            DAILY_HIGH_SCORE_DATE = DateTime.Now.ToShortDateString();
                             
                         }
 

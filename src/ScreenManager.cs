@@ -124,8 +124,7 @@ namespace AvatarHop
                     bgIndex = num;
                 }
             }
-            Texture2D t = backgrounds[bgIndex];
-            return t;
+            return backgrounds[bgIndex];
         }
 
         protected override void UnloadContent()
